@@ -556,7 +556,7 @@ namespace ControlLib
                 //菜名触发类别选择
                 if (btn.Tag != null)
                 {
-                    (this.FindForm() as BaseForm.BaseForm).ItemClick(btn.Tag.ToString(), this.Flag);
+                    (this.FindForm() as BaseLib.BaseForm).ItemClick(btn.Tag.ToString(), this.Flag);
                 }
             }
 

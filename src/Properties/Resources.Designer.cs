@@ -38,5 +38,59 @@ namespace ControlLib.Properties
                 resourceCulture = value;
             }
         }
+
+        internal static global::System.Drawing.Bitmap b1
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("b1", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap Box_bg
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("Box_bg", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap Box_bg_on
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("Box_bg_on", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap Btn
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("Btn", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap BtnBg1
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("BtnBg1", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap goodsimg
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("goodsimg", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

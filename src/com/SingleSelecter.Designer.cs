@@ -96,7 +96,7 @@ namespace ControlLib.com
             {
                 index = strInfo.IndexOf(":");
                 if (index <= 6 && index > -1)
-                    strInfo = strInfo.Insert(index, "\n");
+                    strInfo = strInfo.Insert(index + 1, "\n");
             }
             else if (index > 0)
             {

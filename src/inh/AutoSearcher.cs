@@ -284,7 +284,7 @@ namespace ControlLib.inh
                     string sql = FSearcherPropertyCollector.GetQuerySql(stText, this.Text);
                     this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.BeginUpdate(); }));
 
-                    using (SqlDataReader dataReader = SqlHelper.ExecuteReader(CommandType.Text, sql, (SqlParameter[])null) as SqlDataReader)
+                    using (IDataReader dataReader = SqlHelper.ExecuteReader(CommandType.Text, sql, (SqlParameter[])null))
                     {
                         if (this.InvokeRequired)
                         {
