@@ -525,7 +525,7 @@ namespace ControlLib
 
                     //图片类型
                     string imgPath = "\\GoodsImg\\";
-                    string cont_path = Application.StartupPath + "\\GoodsImg\\icons";
+                    string cont_path = Application.StartupPath + "\\GoodsImg\\icons".Replace('\\', Path.DirectorySeparatorChar);
                     if (System.IO.Directory.Exists(cont_path)) imgPath = "\\GoodsImg\\icons\\";
 
 
@@ -813,7 +813,7 @@ namespace ControlLib
                             MethodInvoker method = delegate
                             {
                                 //图片路径
-                                string imgPath = Application.StartupPath + filename;
+                                string imgPath = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
 
                                 //显示图片
                                 if (!string.IsNullOrEmpty(filename) && File.Exists(imgPath))
@@ -990,8 +990,21 @@ namespace ControlLib
             }
         }
 
+        /// <summary>
+        /// 按关键字段更新商品按钮的价格
+        /// </summary>
         public void BindItemPrice(DataTable dt_goods)
         {
+            foreach (DataRow dr in dt_goods.Rows)
+            {
+                foreach (System.Windows.Forms.Control c in gbContent.Controls)
+                {
+                    if (c is KsGoodsButton && ConvertDBNullToString(c.Tag) == ConvertDBNullToString(dr[KeyField]))
+                    {
+                        (c as KsGoodsButton).lbPrice.Text = ConvertDBNullToDecimal(dr["lsj"]).ToString("#0.00") + "/" + dr["UnitName"].ToString();
+                    }
+                }
+            }
         }
         #endregion
 

@@ -308,7 +308,7 @@ namespace ControlLib
                 // Pictures resolve relative to Application.StartupPath. The icons subfolder is
                 // used whenever it exists, and otherwise the images come from GoodsImg itself.
                 string ProImage = @"\GoodsImg\";
-                string iconPath = Application.StartupPath + @"\GoodsImg\icons";
+                string iconPath = Application.StartupPath + @"\GoodsImg\icons".Replace('\\', Path.DirectorySeparatorChar);
                 if (Directory.Exists(iconPath))
                     ProImage = @"\GoodsImg\icons\";
                 // Clearing only hides the eight buttons. Slots that the loop does not fill stay
@@ -427,7 +427,7 @@ namespace ControlLib
             btn.lbAmount.Text = "";
             try
             {
-                string DefaultPic = Application.StartupPath + "" + filename;
+                string DefaultPic = Application.StartupPath + "" + filename.Replace('\\', Path.DirectorySeparatorChar);
                 if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
                 {
                     btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);
@@ -460,7 +460,7 @@ namespace ControlLib
             btn.Size = this.childBtnSize;
             btn.Left = iPosX;
             btn.Top = iPosY;
-            string DefaultPic = Application.StartupPath + "" + filename;
+            string DefaultPic = Application.StartupPath + "" + filename.Replace('\\', Path.DirectorySeparatorChar);
             if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
             {
                 btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);

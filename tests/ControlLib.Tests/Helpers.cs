@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BaseLib;
+
+namespace ControlLib.Tests
+{
+    /// <summary>A program's form: it records each ItemClick as "key/flag".</summary>
+    class ShopForm : BaseForm
+    {
+        public List<string> Clicks = new List<string>();
+
+        public ShopForm(Control child)
+        {
+            ClientSize = new Size(800, 600);
+            Controls.Add(child);
+            Show();
+            Application.DoEvents();
+        }
+
+        public override void ItemClick(string key, int flag)
+        {
+            Clicks.Add(key + "/" + flag);
+        }
+    }
+
+    static class Ui
+    {
+        public static void Click(Control c)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Runs the message loop until done() or five seconds.</summary>
+        public static bool Pump(Func<bool> done)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 5000)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return done();
+        }
+
+        public static Color PixelOf(Image image)
+        {
+            return image == null ? Color.Empty : ((Bitmap)image).GetPixel(1, 1);
+        }
+
+        public static void SavePng(string path, Color color)
+        {
+            using (Bitmap bmp = new Bitmap(8, 8))
+            {
+                using (Graphics g = Graphics.FromImage(bmp)) g.Clear(color);
+                bmp.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+        }
+
+        /// <summary>Goods rows G0.. with price i + 0.5 per kg.</summary>
+        public static DataTable Goods(int count)
+        {
+            DataTable dt = new DataTable();
+            foreach (string col in new[] { "UID", "FName", "FNumber", "UnitName", "FProImage", "FGoodsImg" }) dt.Columns.Add(col);
+            dt.Columns.Add("lsj", typeof(decimal));
+            for (int i = 0; i < count; i++)
+                dt.Rows.Add(i.ToString(), "商品" + i, "N" + i, "kg", DBNull.Value, DBNull.Value, i + 12.5m);
+            return dt;
+        }
+    }
+}
