@@ -131,7 +131,7 @@ namespace ControlLib.inh
             {
                 _OnTextChangedBefore(sender, e);
             }
-            SetFormPos(FrmAutoShowForm.ListV, this, true);
+            if (!SetFormPos(FrmAutoShowForm.ListV, this, true)) return;
             stText = "";
             StrOld = stText;
             FrmAutoShowForm.Show();
@@ -158,7 +158,7 @@ namespace ControlLib.inh
             {
                 _OnTextChangedBefore(sender, e);
             }
-            SetFormPos(FrmAutoShowForm.ListV, this, true);
+            if (!SetFormPos(FrmAutoShowForm.ListV, this, true)) return;
             stText = "";
             StrOld = stText;
             FrmAutoShowForm.Show();

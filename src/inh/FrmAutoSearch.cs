@@ -89,6 +89,7 @@ namespace ControlLib.inh
             this.ListVAuto.Name = "ListVAuto";
             this.ListVAuto.Size = new System.Drawing.Size(406, 219);
             this.ListVAuto.TabIndex = 2;
+            this.ListVAuto.TabStop = false;
             this.ListVAuto.UseCompatibleStateImageBehavior = false;
             this.ListVAuto.View = System.Windows.Forms.View.Details;
             this.ListVAuto.Leave += new System.EventHandler(this.ListVAuto_Leave);
@@ -286,8 +287,7 @@ namespace ControlLib.inh
         private void FrmAutoSearch_Load(object sender, EventArgs e)
         {
             ListVAuto.Scrollable = true;
-            // The add panel shows only when addDllName is not "". A null name still shows it.
-            pnlAdd.Visible = this.addDllName != "";
+            pnlAdd.Visible = !string.IsNullOrEmpty(this.addDllName);
         }
 
         private void FrmAutoSearch_FormClosing(object sender, FormClosingEventArgs e)

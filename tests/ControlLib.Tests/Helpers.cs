@@ -36,11 +36,11 @@ namespace ControlLib.Tests
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
         }
 
-        /// <summary>Runs the message loop until done() or five seconds.</summary>
-        public static bool Pump(Func<bool> done)
+        /// <summary>Runs the message loop until done() or the time is up.</summary>
+        public static bool Pump(Func<bool> done, int milliseconds = 5000)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 5000)
+            while (!done() && sw.ElapsedMilliseconds < milliseconds)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
