@@ -157,21 +157,12 @@ namespace ControlLib.Tests
         {
             using (SearchForm form = new SearchForm(Collector("")))
             {
-                List<string> messages = new List<string>();
-                Timer closer = new Timer { Interval = 50 };
-                closer.Tick += (s, e) =>
+                List<string> messages = Ui.MessageBoxes("Error", () =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Error").ToList())
-                    {
-                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                        box.Close();
-                    }
-                };
-                closer.Start();
-                form.Box.Focus();
-                Ui.Pump(() => messages.Count > 0 && form.Box.Focused);
-                form.Box.Text = "bj";
-                closer.Stop();
+                    form.Box.Focus();
+                    Ui.Pump(() => form.Box.Focused, 1000);
+                    form.Box.Text = "bj";
+                });
                 Assert.Equal(new[] { "没有配置有查询语句！", "没有配置有查询语句！" }, messages);
                 Assert.Null(form.Popup);
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is FrmAutoSearch && f.Visible);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -46,6 +47,25 @@ namespace ControlLib.Tests
                 Thread.Sleep(10);
             }
             return done();
+        }
+
+        /// <summary>Runs act, closing each MessageBox with this caption that it shows; returns their texts.</summary>
+        public static List<string> MessageBoxes(string caption, Action act)
+        {
+            List<string> messages = new List<string>();
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 50 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>()).Where(f => f.Text == caption))
+                {
+                    messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.Close();
+                }
+            };
+            closer.Start();
+            act();
+            closer.Stop();
+            return messages;
         }
 
         public static Color PixelOf(Image image)
