@@ -94,7 +94,7 @@ namespace ControlLib.inh
             FSearcherPropertyCollector = null;
             if (m_FieldList != null) m_FieldList.Clear();
             m_FieldList = null;
-            if (FrmAutoShowForm != null)
+            if (FrmAutoShowForm != null && !FrmAutoShowForm.IsDisposed)
             {
                 FrmAutoShowForm.CanClose = true;
                 FrmAutoShowForm.Close();
@@ -331,7 +331,7 @@ namespace ControlLib.inh
             while (bChanged);
             TheadHandle = null;
             FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionNameNoParams(FrmAutoShowForm.EndQuerying));
-            SetAutoSearchWidth();
+            FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionNameNoParams(SetAutoSearchWidth));
         }
 
         #region  查询处理

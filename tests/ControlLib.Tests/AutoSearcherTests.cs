@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CommonLib;
 using ControlLib.inh;
@@ -75,14 +74,9 @@ namespace ControlLib.Tests
 
             public string Type(string text) { return Search(() => Box.Text = text); }
 
-            public void Enter() { Search(() => Box.Focus()); }
+            public void Enter() { Search(() => Ui.Pump(() => Box.Focus(), 2000)); }
 
-            public void ClickIn() { Search(() => Call(Box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))); }
-        }
-
-        static void Call(Control c, string method, EventArgs e)
-        {
-            c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+            public void ClickIn() { Search(() => Ui.Call(Box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))); }
         }
 
         [Fact]
@@ -94,7 +88,7 @@ namespace ControlLib.Tests
             {
                 form.Box.addDllName = null;
                 HashSet<string> titles = new HashSet<string>();
-                form.Box.Focus();
+                Ui.Pump(() => form.Box.Focus(), 2000);
                 Ui.Pump(() => { if (form.Popup != null) titles.Add(form.Popup.Text); return titles.Contains("查询完毕，请选择。"); });
                 Assert.Contains(titles, t => t.StartsWith("正在读取数据....."));
                 Assert.True(form.Popup.Visible);
@@ -138,16 +132,16 @@ namespace ControlLib.Tests
 
                 form.ClickIn();
                 form.Type("bj");
-                Call(form.Box, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+                Ui.Call(form.Box, "OnKeyUp", new KeyEventArgs(Keys.Enter));
                 Assert.True(Ui.Pump(() => form.Popup.ListV.Focused));
-                Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+                Ui.Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Enter));
                 Assert.Equal("北京烤鸭", form.Box.Text);
                 Assert.Equal("1", form.Box.ReturnValue);
                 Assert.False(form.Popup.Visible);
                 Assert.Equal(new[] { "3 可乐", "1 北京烤鸭" }, form.Returned.Distinct());
 
                 form.Popup.Show();
-                Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Escape));
+                Ui.Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Escape));
                 Assert.False(form.Popup.Visible);
             }
         }
@@ -159,8 +153,7 @@ namespace ControlLib.Tests
             {
                 List<string> messages = Ui.MessageBoxes("Error", () =>
                 {
-                    form.Box.Focus();
-                    Ui.Pump(() => form.Box.Focused, 1000);
+                    Ui.Pump(() => form.Box.Focused || form.Box.Focus(), 2000);
                     form.Box.Text = "bj";
                 });
                 Assert.Equal(new[] { "没有配置有查询语句！", "没有配置有查询语句！" }, messages);

@@ -32,9 +32,15 @@ namespace ControlLib.Tests
 
     static class Ui
     {
+        /// <summary>Raises an event of the control as Windows would, through its protected On... method.</summary>
+        public static void Call(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+        }
+
         public static void Click(Control c)
         {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+            Call(c, "OnClick", EventArgs.Empty);
         }
 
         /// <summary>Runs the message loop until done() or the time is up.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using ControlLib.com;
 using ControlLib.inh;
@@ -32,11 +31,6 @@ namespace ControlLib.Tests
             return bar.Controls.Find(name, true)[0];
         }
 
-        static void Call(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
-        }
-
         [Fact]
         public void TheBarShowsTheFormText()
         {
@@ -64,9 +58,9 @@ namespace ControlLib.Tests
         [Fact]
         public void ADoubleClickSwitchesBetweenMaxAndRestore()
         {
-            Call(Part("picBg"), "OnDoubleClick", EventArgs.Empty);
+            Ui.Call(Part("picBg"), "OnDoubleClick", EventArgs.Empty);
             Assert.Equal(FormWindowState.Maximized, form.WindowState);
-            Call(Part("picBg"), "OnDoubleClick", EventArgs.Empty);
+            Ui.Call(Part("picBg"), "OnDoubleClick", EventArgs.Empty);
             Assert.Equal(FormWindowState.Normal, form.WindowState);
         }
 
@@ -83,7 +77,7 @@ namespace ControlLib.Tests
         [Fact]
         public void APressOnTheBarRunsWithoutAnError()
         {
-            Call(Part("picBg"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 200, 5, 0));
+            Ui.Call(Part("picBg"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 200, 5, 0));
         }
     }
 
@@ -96,11 +90,6 @@ namespace ControlLib.Tests
             string path = Path.Combine(Path.GetTempPath(), "controllib-" + name + ".png");
             Ui.SavePng(path, color);
             return path;
-        }
-
-        static void Call(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
         }
 
         static ImageButton Button(bool disabledImage)
@@ -120,11 +109,11 @@ namespace ControlLib.Tests
         {
             ImageButton b = Button(true);
             Assert.Equal(Up.ToArgb(), Shown(b));
-            Call(b, "OnMouseEnter", EventArgs.Empty);
+            Ui.Call(b, "OnMouseEnter", EventArgs.Empty);
             Assert.Equal(Over.ToArgb(), Shown(b));
-            Call(b, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Ui.Call(b, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             Assert.Equal(Down.ToArgb(), Shown(b));
-            Call(b, "OnMouseLeave", EventArgs.Empty);
+            Ui.Call(b, "OnMouseLeave", EventArgs.Empty);
             Assert.Equal(Up.ToArgb(), Shown(b));
         }
 
@@ -133,8 +122,8 @@ namespace ControlLib.Tests
         {
             ImageButton b = Button(true);
             b.LockState(false, true);
-            Call(b, "OnMouseLeave", EventArgs.Empty);
-            Call(b, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Ui.Call(b, "OnMouseLeave", EventArgs.Empty);
+            Ui.Call(b, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             b.Enabled = false;
             Assert.Equal(Over.ToArgb(), Shown(b));
             b.ReleaseLock();
@@ -162,9 +151,9 @@ namespace ControlLib.Tests
             ModuleButton m = new ModuleButton(80, 70);
             m.Init(Png("up", Up), Png("over", Over));
             Assert.Equal(Up.ToArgb(), Ui.PixelOf(m.Image).ToArgb());
-            Call(m.Button, "OnMouseEnter", EventArgs.Empty);
+            Ui.Call(m.Button, "OnMouseEnter", EventArgs.Empty);
             Assert.Equal(Over.ToArgb(), Ui.PixelOf(m.Image).ToArgb());
-            Call(m.Button, "OnMouseLeave", EventArgs.Empty);
+            Ui.Call(m.Button, "OnMouseLeave", EventArgs.Empty);
             Assert.Equal(Up.ToArgb(), Ui.PixelOf(m.Image).ToArgb());
         }
 
