@@ -74,7 +74,7 @@ namespace ControlLib.Tests
 
             public string Type(string text) { return Search(() => Box.Text = text); }
 
-            public void Enter() { Search(() => Ui.Pump(() => Box.Focus(), 2000)); }
+            public void FocusBox() { Search(() => Ui.Pump(() => Box.Focus(), 2000)); }
 
             public void ClickIn() { Search(() => Ui.Call(Box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))); }
         }
@@ -108,7 +108,7 @@ namespace ControlLib.Tests
             SearcherPropertyCollector c = Collector();
             using (SearchForm form = new SearchForm(c))
             {
-                form.Enter();
+                form.FocusBox();
                 c.SearchMatchWay = TSearchMatchWay.swLeftFuzzy;
                 Assert.Equal("北冰洋汽水,烤红薯,Jbj's", form.Type("s"));
                 c.SearchMatchWay = TSearchMatchWay.swRightFuzzy;
@@ -123,7 +123,7 @@ namespace ControlLib.Tests
         {
             using (SearchForm form = new SearchForm(Collector()))
             {
-                form.Enter();
+                form.FocusBox();
                 form.Type("kl");
                 Ui.Click(form.Popup.ListV);
                 Assert.Equal("可乐", form.Box.Text);
@@ -167,7 +167,7 @@ namespace ControlLib.Tests
         {
             using (SearchForm form = new SearchForm(Collector()))
             {
-                form.Enter();
+                form.FocusBox();
                 form.Popup.Text = "";
                 form.Box.SetValueSilent("4", "");
                 Assert.Equal("烤红薯", form.Box.Text);
@@ -186,7 +186,7 @@ namespace ControlLib.Tests
             {
                 form.Box.addDllName = "ControlLib.Tests.dll";
                 form.Box.addModuleCaption = "新品";
-                form.Enter();
+                form.FocusBox();
                 Panel add = form.Popup.Controls.OfType<Panel>().Single();
                 Assert.True(add.Visible);
                 Ui.Click(add.Controls[0]);

@@ -179,7 +179,7 @@ namespace ControlLib.Tests
         }
 
         /// <summary>Pictures under the program's folder: a.png in GoodsImg, b.png in LocaleImg.</summary>
-        public static void WithPictures(Action<DataTable> test, bool icons = false)
+        internal static void WithPictures(Action<DataTable> test, bool icons = false)
         {
             string root = Application.StartupPath;
             string goodsDir = Path.Combine(root, "GoodsImg"), localeDir = Path.Combine(root, "LocaleImg");
