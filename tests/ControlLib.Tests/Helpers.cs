@@ -88,7 +88,7 @@ namespace ControlLib.Tests
             }
         }
 
-        /// <summary>Goods rows G0.. with price i + 0.5 per kg.</summary>
+        /// <summary>Goods rows: key i, name 商品i, number Ni, price i + 12.5 per kg, no pictures.</summary>
         public static DataTable Goods(int count)
         {
             DataTable dt = new DataTable();
