@@ -56,7 +56,7 @@ namespace ControlLib
             this.picGoods.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
             this.picGoods.Location = new System.Drawing.Point(5, 5);
             this.picGoods.Name = "picGoods";
-            this.picGoods.Size = new System.Drawing.Size(110, 60);
+            this.picGoods.Size = new System.Drawing.Size(110, 57);
             this.picGoods.TabStop = false;
             // 
             // lbNumber
@@ -64,16 +64,16 @@ namespace ControlLib
             this.lbNumber.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.lbNumber.BackColor = System.Drawing.Color.Transparent;
             this.lbNumber.ForeColor = System.Drawing.Color.Black;
-            this.lbNumber.Location = new System.Drawing.Point(5, 68);
+            this.lbNumber.Location = new System.Drawing.Point(5, 63);
             this.lbNumber.Name = "lbNumber";
-            this.lbNumber.Size = new System.Drawing.Size(110, 18);
+            this.lbNumber.Size = new System.Drawing.Size(110, 20);
             // 
             // lbName
             // 
             this.lbName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.lbName.BackColor = System.Drawing.Color.Transparent;
             this.lbName.ForeColor = System.Drawing.Color.Black;
-            this.lbName.Location = new System.Drawing.Point(5, 86);
+            this.lbName.Location = new System.Drawing.Point(5, 83);
             this.lbName.Name = "lbName";
             this.lbName.Size = new System.Drawing.Size(110, 20);
             // 
@@ -82,18 +82,18 @@ namespace ControlLib
             this.lbPrice.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.lbPrice.BackColor = System.Drawing.Color.Transparent;
             this.lbPrice.ForeColor = System.Drawing.Color.Red;
-            this.lbPrice.Location = new System.Drawing.Point(5, 106);
+            this.lbPrice.Location = new System.Drawing.Point(5, 103);
             this.lbPrice.Name = "lbPrice";
-            this.lbPrice.Size = new System.Drawing.Size(110, 18);
+            this.lbPrice.Size = new System.Drawing.Size(110, 20);
             // 
             // lbAmount
             // 
             this.lbAmount.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.lbAmount.BackColor = System.Drawing.Color.Transparent;
             this.lbAmount.ForeColor = System.Drawing.Color.Blue;
-            this.lbAmount.Location = new System.Drawing.Point(5, 124);
+            this.lbAmount.Location = new System.Drawing.Point(5, 123);
             this.lbAmount.Name = "lbAmount";
-            this.lbAmount.Size = new System.Drawing.Size(110, 18);
+            this.lbAmount.Size = new System.Drawing.Size(110, 20);
             // 
             // lbParent
             // 

@@ -69,6 +69,8 @@ namespace ControlLib.Tests
                 pg.BindGoodsItemXP();
                 pg.BindItemAmount(3);
                 Assert.Equal(new[] { "37.5元", "40.5元", "43.5元", "46.5元", "49.5元", "52.5元", "", "" }, Tiles(pg).Select(b => b.lbAmount.Text));
+                KsGoodsButtonXP tile = Tiles(pg)[0];
+                Assert.All(new[] { tile.lbNumber, tile.lbName, tile.lbPrice, tile.lbAmount }, l => Assert.True(l.Height >= l.Font.Height, l.Name));
             }
         }
 
