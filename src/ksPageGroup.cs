@@ -559,14 +559,14 @@ namespace ControlLib
                                 string filename = "";
                                 if (!string.IsNullOrEmpty(proFilename))
                                 {
-                                    filename = imgPath + Path.GetFileName(proFilename);
+                                    filename = imgPath + Path.GetFileName(proFilename.Replace('\\', Path.DirectorySeparatorChar));
                                 }
                                 else
                                 {
                                     string goodsFilename = ConvertDBNullToString(dr["FGoodsImg"]);
                                     if (!string.IsNullOrEmpty(goodsFilename))
                                     {
-                                        filename = "\\LocaleImg\\" + Path.GetFileName(goodsFilename);
+                                        filename = "\\LocaleImg\\" + Path.GetFileName(goodsFilename.Replace('\\', Path.DirectorySeparatorChar));
                                     }
                                 }
 

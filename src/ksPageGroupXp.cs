@@ -339,14 +339,14 @@ namespace ControlLib
                         // in the row is dropped.
                         if (!string.IsNullOrEmpty(fileName))
                         {
-                            filename = ProImage +Path.GetFileName(fileName);
+                            filename = ProImage +Path.GetFileName(fileName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                         else
                         {
                             fileName = ConvertDBNullToString(row["FGoodsImg"]);
                             if (!string.IsNullOrEmpty(fileName))
                             {
-                                filename = @"\LocaleImg\" + Path.GetFileName(fileName);
+                                filename = @"\LocaleImg\" + Path.GetFileName(fileName.Replace('\\', Path.DirectorySeparatorChar));
                             }
                         }
                         AddGoodsItemXP(cur, row["FNumber"].ToString(), row[NameField].ToString(), price, row[KeyField],filename);

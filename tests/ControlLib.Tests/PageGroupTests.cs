@@ -178,7 +178,7 @@ namespace ControlLib.Tests
             }
         }
 
-        /// <summary>Pictures under the program's folder: a.png in GoodsImg, b.png in LocaleImg.</summary>
+        /// <summary>Pictures under the program's folder: a.png in GoodsImg, b.png in LocaleImg, named in the rows by Windows paths.</summary>
         internal static void WithPictures(Action<DataTable> test, bool icons = false)
         {
             string root = Application.StartupPath;
@@ -195,8 +195,8 @@ namespace ControlLib.Tests
                     Ui.SavePng(Path.Combine(goodsDir, "icons", "a.png"), Color.Blue);
                 }
                 DataTable dt = Ui.Goods(4);
-                dt.Rows[0]["FProImage"] = "pics/a.png";
-                dt.Rows[1]["FGoodsImg"] = "pics/b.png";
+                dt.Rows[0]["FProImage"] = @"D:\pics\a.png";
+                dt.Rows[1]["FGoodsImg"] = @"E:\img\b.png";
                 dt.Rows[2]["FProImage"] = "missing.png";
                 test(dt);
             }
