@@ -538,7 +538,7 @@ namespace ControlLib.inh
                             bNotCheck = false;
                             FrmAutoShowForm.Hide();
                             Control parcon = this.Parent.Parent;
-                            if (parcon != null) this.Parent.Parent.Parent.SelectNextControl(this, true, false, true, false);
+                            if (parcon != null && parcon.Parent != null) this.Parent.Parent.Parent.SelectNextControl(this, true, false, true, false);
                             SetEventActive();
                             OnTextChanged(e);
                             parcon.Focus();

@@ -47,13 +47,13 @@ namespace ControlLib.Tests
             public AutoSearcher Box = new AutoSearcher { Location = new Point(10, 10), Width = 200 };
             public List<string> Returned = new List<string>();
 
-            public SearchForm(SearcherPropertyCollector collector)
+            public SearchForm(SearcherPropertyCollector collector, bool inPanel = false)
             {
                 ClientSize = new Size(600, 400);
                 Box.searcherPropertyCollector = collector;
                 Box.GetReturnValue += (s, e) => Returned.Add(Box.ReturnValue + " " + Box.Text);
                 Controls.Add(new Button { Location = new Point(300, 10) });
-                Controls.Add(Box);
+                Controls.Add(inPanel ? new Panel { Size = new Size(250, 40), Controls = { Box } } : (Control)Box);
                 Show();
                 Activate();
                 Application.DoEvents();
@@ -77,6 +77,14 @@ namespace ControlLib.Tests
             public void FocusBox() { Search(() => Ui.Pump(() => Box.Focus(), 2000)); }
 
             public void ClickIn() { Search(() => Ui.Call(Box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))); }
+
+            /// <summary>Enter in the box moves to the list, Enter there picks its first row.</summary>
+            public void PickWithEnter()
+            {
+                Ui.Call(Box, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+                Assert.True(Ui.Pump(() => Popup.ListV.Focused));
+                Ui.Call(Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+            }
         }
 
         [Fact]
@@ -132,9 +140,7 @@ namespace ControlLib.Tests
 
                 form.ClickIn();
                 form.Type("bj");
-                Ui.Call(form.Box, "OnKeyUp", new KeyEventArgs(Keys.Enter));
-                Assert.True(Ui.Pump(() => form.Popup.ListV.Focused));
-                Ui.Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+                form.PickWithEnter();
                 Assert.Equal("北京烤鸭", form.Box.Text);
                 Assert.Equal("1", form.Box.ReturnValue);
                 Assert.False(form.Popup.Visible);
@@ -143,6 +149,13 @@ namespace ControlLib.Tests
                 form.Popup.Show();
                 Ui.Call(form.Popup.ListV, "OnKeyUp", new KeyEventArgs(Keys.Escape));
                 Assert.False(form.Popup.Visible);
+            }
+            using (SearchForm form = new SearchForm(Collector(), true))
+            {
+                form.FocusBox();
+                form.Type("bj");
+                form.PickWithEnter();
+                Assert.Equal(new[] { "1 北京烤鸭" }, form.Returned);
             }
         }
 
