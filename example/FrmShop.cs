@@ -35,6 +35,7 @@ namespace Example
             collector.KeyField = "uid";
             collector.QueryField = "fname";
             collector.ReturnValueField = "uid";
+            collector.ConvertToChineseSpell = true;
             collector.FieldPropertyList = new TFieldPropertyData[]
             {
                 new TFieldPropertyData { FieldName = "uid", FieldCaption = "序号", FieldWidth = 40 },

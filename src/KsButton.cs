@@ -69,12 +69,13 @@ namespace ControlLib
 
             if (Enabled)
             {
-                g.DrawString(ButtonText, Font, new SolidBrush(ForeColor), rect, fmt);
+                using (SolidBrush brush = new SolidBrush(ForeColor)) g.DrawString(ButtonText, Font, brush, rect, fmt);
             }
             else
             {
-                g.DrawString(ButtonText, Font, new SolidBrush(Color.DimGray), rect, fmt);
+                g.DrawString(ButtonText, Font, Brushes.DimGray, rect, fmt);
             }
+            fmt.Dispose();
         }
         #endregion
 

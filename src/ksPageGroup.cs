@@ -812,6 +812,7 @@ namespace ControlLib
                         {
                             MethodInvoker method = delegate
                             {
+                                Image oldImage = btn.picGoods.BackgroundImage;
                                 //图片路径
                                 string imgPath = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
 
@@ -834,6 +835,7 @@ namespace ControlLib
                                 }
 
                                 btn.picGoods.Visible = isShowImg;
+                                if (oldImage != null && oldImage != btn.picGoods.BackgroundImage) oldImage.Dispose();
                             };
 
                             // If the tile has been disposed, or its handle is not created yet,

@@ -425,6 +425,7 @@ namespace ControlLib
             btn.lbPrice.Text = price;
             btn.Tag = objKey;
             btn.lbAmount.Text = "";
+            Image oldImage = btn.picGoods.BackgroundImage;
             try
             {
                 string DefaultPic = Application.StartupPath + "" + filename.Replace('\\', Path.DirectorySeparatorChar);
@@ -436,6 +437,7 @@ namespace ControlLib
                 {
                     btn.picGoods.BackgroundImage = null;
                 }
+                if (oldImage != null) oldImage.Dispose();
             }
             catch
             {

@@ -197,7 +197,7 @@ namespace ControlLib.com
             btnMin.Parent = picBg;
             btnClose.Parent = picBg;
 
-            string strPath = Environment.CurrentDirectory + "/Images/formTitleBar/";
+            string strPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images/formTitleBar/");
             btnMin.Init(strPath + "min.png", strPath + "min_on.png");
             btnMax.Init(strPath + "min_max.png", strPath + "min_max_on.png");
             btnRestore.Init(strPath + "min_max.png", strPath + "min_max_on.png");

@@ -98,6 +98,15 @@ namespace ControlLib.com
                 ChangeState(m_strUp, ref m_imgUp);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            if (disposing && m_imgUp != null)
+                m_imgUp.Dispose();
+            if (disposing && m_imgOver != null)
+                m_imgOver.Dispose();
+        }
+
         public PictureBox Button
         {
             get

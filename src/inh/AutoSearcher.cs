@@ -94,7 +94,7 @@ namespace ControlLib.inh
             FSearcherPropertyCollector = null;
             if (m_FieldList != null) m_FieldList.Clear();
             m_FieldList = null;
-            if (FrmAutoShowForm != null && !FrmAutoShowForm.IsDisposed)
+            if (FrmAutoShowForm != null && !FrmAutoShowForm.IsDisposed && !FrmAutoShowForm.InvokeRequired)
             {
                 FrmAutoShowForm.CanClose = true;
                 FrmAutoShowForm.Close();
@@ -274,6 +274,7 @@ namespace ControlLib.inh
             do
             {
                 bChanged = false;
+                bool bUpdating = false;
                 try
                 {
                     int row = 0, i;
@@ -282,7 +283,7 @@ namespace ControlLib.inh
                     if (FSearcherPropertyCollector.ConvertToChineseSpell)
                         stText = MakeSpellCode(stText, 1000);
                     string sql = FSearcherPropertyCollector.GetQuerySql(stText, this.Text);
-                    this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.BeginUpdate(); }));
+                    this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.BeginUpdate(); bUpdating = true; }));
 
                     using (IDataReader dataReader = SqlHelper.ExecuteReader(CommandType.Text, sql, (SqlParameter[])null))
                     {
@@ -315,7 +316,7 @@ namespace ControlLib.inh
                             row++;
                         }
                     }
-                    this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.EndUpdate(); }));
+                    this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.EndUpdate(); bUpdating = false; }));
                     FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionNameNoParams(FrmAutoShowForm.DoSelectItem));
                     if (FSearcherPropertyCollector.ConvertToChineseSpell)
                     {
@@ -325,11 +326,12 @@ namespace ControlLib.inh
                 }
                 catch (Exception ex)
                 {
+                    if (bUpdating) this.Invoke(new EventHandler(delegate(object sender, EventArgs e) { listv.EndUpdate(); }));
                     MessageBox.Show(ex.Message);
                 }
             }
-            while (bChanged);
-            TheadHandle = null;
+            //在界面线程上判断并结束，输入时不会漏掉最后一次修改
+            while (bChanged || (bool)FrmAutoShowForm.Invoke(new Func<bool>(delegate { if (!bChanged) TheadHandle = null; return bChanged; })));
             FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionNameNoParams(FrmAutoShowForm.EndQuerying));
             FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionNameNoParams(SetAutoSearchWidth));
         }
@@ -530,7 +532,7 @@ namespace ControlLib.inh
                     {
                         try
                         {
-                            if (FListVAuto.Items.Count <= 0 && FListVAuto.SelectedItems.Count <= 0) return ;
+                            if (FListVAuto.Items.Count <= 0 || FListVAuto.SelectedItems.Count <= 0) return ;
                             ReturnValue = FListVAuto.SelectedItems[0].SubItems[iReturnFieldSeq].Text;
                             bNotCheck = true;
                             this.Text = FListVAuto.SelectedItems[0].SubItems[iQueryFieldSeq].Text;
@@ -541,10 +543,11 @@ namespace ControlLib.inh
                             if (parcon != null && parcon.Parent != null) this.Parent.Parent.Parent.SelectNextControl(this, true, false, true, false);
                             SetEventActive();
                             OnTextChanged(e);
-                            parcon.Focus();
+                            if (parcon != null) parcon.Focus();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(ex.Message);
                         }
                         break;
                     }
@@ -663,18 +666,19 @@ namespace ControlLib.inh
                             strSQL = "select * from (" + strSQL + ") as t   where " + FSearcherPropertyCollector.QueryField + "='" + sTextSafe + "'";
                         }
                     }
-                    this.Text = "";
                     FSearcherPropertyCollector.ConvertToChineseSpell = bConvertToChineseSpell;
 
                     DataTable dt = SqlHelper.ExecuteDataSet(strSQL).Tables[0];
+                    this.Text = "";
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         ReturnValue = dt.Rows[0][FSearcherPropertyCollector.ReturnValueField].ToString();
                         SetValueSilent(ReturnValue, "");
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    MessageBox.Show(e.Message);
                 }
             }
             else

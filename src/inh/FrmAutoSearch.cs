@@ -244,7 +244,9 @@ namespace ControlLib.inh
         public int SetAutoWidth(string text)
         {
             Graphics g = this.CreateGraphics();
-            SizeF sizeF = g.MeasureString(text, new Font("宋体", 9));
+            Font font = new Font("宋体", 9);
+            SizeF sizeF = g.MeasureString(text, font);
+            font.Dispose();
             g.Dispose();
             return (int)sizeF.Width;
         }
@@ -343,6 +345,7 @@ namespace ControlLib.inh
                         autos.SetValueSilent(dt.Rows[0][0].ToString(), "");//设置auto为正在添加的对象id值
                 }
             }
+            childForm.SubForm.Dispose();
         }
     }
 

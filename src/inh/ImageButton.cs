@@ -35,6 +35,7 @@ namespace ControlLib.inh
 
             //registry mouse event
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(ImageButton_MouseDown);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(ImageButton_MouseEnter);
             this.MouseEnter += new EventHandler(ImageButton_MouseEnter);
             this.MouseLeave += new EventHandler(ImageButton_MouseLeave);
             this.EnabledChanged += new EventHandler(ImageButton_EnabledChanged);
@@ -83,6 +84,8 @@ namespace ControlLib.inh
             this.m_strOver = strOver;
             this.m_strDown = strDown;
             this.m_strDisable = strDisable;
+            this.m_imgUp = this.m_imgOver = this.m_imgDown = this.m_imgDisable = null;
+            this.m_grayDisable = null;
 
             this.ChangeState(this.m_strUp, ref this.m_imgUp);
         }
@@ -256,7 +259,7 @@ namespace ControlLib.inh
                                 int B = rgb.B;
 
                                 //加权平均计算      
-                                int grayValue = (int)(0.7 * R) + (int)(0.2 * G) + (int)(0.1 * B);
+                                int grayValue = (int)(0.299 * R) + (int)(0.587 * G) + (int)(0.114 * B);
 
                                 //设置为当前像素颜色
                                 m_grayDisable.SetPixel(i, j, Color.FromArgb(grayValue, grayValue, grayValue));

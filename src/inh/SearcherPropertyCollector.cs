@@ -161,6 +161,7 @@ namespace ControlLib.inh
                 else
                 {
                     BoolValue = true;
+                    break;
                 }
             }
             return BoolValue;
@@ -182,14 +183,14 @@ namespace ControlLib.inh
 
             FSQL = Regex.Replace(FSQL, "#[^##]+#", " 1=1 ");
 
-            if (text != null) text = text.Replace("'", "''");
+            text = (text ?? "").Replace("'", "''");
 
             sqlWhere = "";
 
             switch (FSearchMatchWay)
             {
                 case TSearchMatchWay.swFuzzy:
-                    if (IsChina(text))
+                    if (IsChina(text) || !FConvertToChineseSpell)
                     {
                         foreach (TFieldPropertyData item in FieldPropertyList)
                         {
@@ -215,7 +216,7 @@ namespace ControlLib.inh
                     }
                     break;
                 case TSearchMatchWay.swLeftFuzzy:
-                    if (IsChina(text))
+                    if (IsChina(text) || !FConvertToChineseSpell)
                     {
                         foreach (TFieldPropertyData item in FieldPropertyList)
                         {
@@ -241,7 +242,7 @@ namespace ControlLib.inh
                     }
                     break;
                 case TSearchMatchWay.swRightFuzzy:
-                    if (IsChina(text))
+                    if (IsChina(text) || !FConvertToChineseSpell)
                     {
                         foreach (TFieldPropertyData item in FieldPropertyList)
                         {
@@ -267,7 +268,7 @@ namespace ControlLib.inh
                     }
                     break;
                 case TSearchMatchWay.swFullEqual:
-                    if (IsChina(text))
+                    if (IsChina(text) || !FConvertToChineseSpell)
                     {
                         foreach (TFieldPropertyData item in FieldPropertyList)
                         {

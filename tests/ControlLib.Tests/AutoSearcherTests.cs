@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CommonLib;
 using ControlLib.inh;
@@ -37,7 +38,7 @@ namespace ControlLib.Tests
     {
         static SearcherPropertyCollector Collector(string sql = "select * from t_goods order by uid")
         {
-            SearcherPropertyCollector c = new SearcherPropertyCollector { SQL = sql, KeyField = "uid", QueryField = "fname", ReturnValueField = "uid" };
+            SearcherPropertyCollector c = new SearcherPropertyCollector { SQL = sql, KeyField = "uid", QueryField = "fname", ReturnValueField = "uid", ConvertToChineseSpell = true };
             c.FieldPropertyList = new[] { "uid", "fname", "lsj" }.Select(f => new TFieldPropertyData { FieldName = f, FieldCaption = f, FieldWidth = 60 }).ToArray();
             return c;
         }
@@ -160,7 +161,7 @@ namespace ControlLib.Tests
         }
 
         [Fact]
-        public void AnEmptySqlSaysSoAndShowsNoList()
+        public void AnEmptySqlOrAFailedQuerySaysSo()
         {
             using (SearchForm form = new SearchForm(Collector("")))
             {
@@ -172,6 +173,17 @@ namespace ControlLib.Tests
                 Assert.Equal(new[] { "没有配置有查询语句！", "没有配置有查询语句！" }, messages);
                 Assert.Null(form.Popup);
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is FrmAutoSearch && f.Visible);
+            }
+            SearcherPropertyCollector c = Collector();
+            using (SearchForm form = new SearchForm(c))
+            {
+                form.FocusBox();
+                c.FieldPropertyList[2].FieldName = "nosuch";
+                form.Popup.Text = "";
+                List<string> messages = Ui.MessageBoxes("", () => { form.Box.Text = "kl"; Ui.Pump(() => form.Popup.Text == "查询完毕，请选择。"); });
+                Assert.Contains("nosuch", Assert.Single(messages));
+                // The list is not left frozen between BeginUpdate and EndUpdate (Mono's ListView keeps that in "updating").
+                Assert.False((bool)typeof(ListView).GetField("updating", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form.Popup.ListV));
             }
         }
 
@@ -219,6 +231,8 @@ namespace ControlLib.Tests
         [Theory]
         [InlineData(TSearchMatchWay.swFuzzy, "北", "(uid like '%北%' or fname like '%北%')")]
         [InlineData(TSearchMatchWay.swFuzzy, "bj", "(dbo.p_getpy(uid) like '%bj%' or dbo.p_getpy(fname) like '%bj%')")]
+        [InlineData(TSearchMatchWay.swFuzzy, "北1", "(uid like '%北1%' or fname like '%北1%')")]
+        [InlineData(TSearchMatchWay.swFuzzy, null, "(dbo.p_getpy(uid) like '%%' or dbo.p_getpy(fname) like '%%')")]
         [InlineData(TSearchMatchWay.swLeftFuzzy, "北", "(uid like '%北' or fname like '%北')")]
         [InlineData(TSearchMatchWay.swLeftFuzzy, "bj", "(dbo.p_getpy(uid) like '%bj' or dbo.p_getpy(fname) like '%bj')")]
         [InlineData(TSearchMatchWay.swRightFuzzy, "北", "(uid like '北%' or fname like '北%')")]

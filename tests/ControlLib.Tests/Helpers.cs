@@ -62,7 +62,7 @@ namespace ControlLib.Tests
             System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 50 };
             closer.Tick += (s, e) =>
             {
-                foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>()).Where(f => f.Text == caption))
+                foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>()).Where(f => f.Text == caption && f.GetType().Name == "MessageBoxForm"))
                 {
                     messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                     box.Close();

@@ -141,7 +141,7 @@ namespace ControlLib.Tests
 
             ImageButton grey = Button(false);
             grey.Enabled = false;
-            int g = (int)(0.7 * 200) + (int)(0.2 * 100) + (int)(0.1 * 50);
+            int g = (int)(0.299 * 200) + (int)(0.587 * 100) + (int)(0.114 * 50);
             Assert.Equal(Color.FromArgb(g, g, g).ToArgb(), Shown(grey));
         }
 
