@@ -173,11 +173,6 @@ namespace ControlLib
                 //遍历到按钮
                 if (c is KsButton)
                 {
-                    if (c is KsButton)
-                    {
-                        KsButton btn = c as KsButton;
-                    }
-
                     //删除控件
                     c.Dispose();
                     i--;
@@ -201,11 +196,7 @@ namespace ControlLib
                 //遍历到按钮
                 if (c is KsGoodsButton)
                 {
-                    if (c is KsGoodsButton)
-                    {
-                        KsGoodsButton btn = c as KsGoodsButton;
-                        btn.Visible = false;
-                    }
+                    c.Visible = false;
                 }
             }
             GC.Collect();
@@ -221,7 +212,7 @@ namespace ControlLib
             // line only matters for negative values; at least one column is always returned.
             // Example: width 520 and button width 100 give 5 columns.
             int iColnum = this.gbContent.Width / this.childBtnSize.Width;
-            if ((decimal)iColnum > Convert.ToDecimal(Convert.ToDecimal(this.gbContent.Width) / Convert.ToDecimal(this.childBtnSize.Width))) iColnum--;
+            if (iColnum > (decimal)this.gbContent.Width / this.childBtnSize.Width) iColnum--;
             if (iColnum == 0) iColnum = 1;
             return iColnum;
         }
@@ -235,7 +226,7 @@ namespace ControlLib
             // The 40 pixels taken off the height leave room below the grid; a height of 300 with
             // 82-pixel buttons gives (300-40)/82 = 3 rows.
             int iRownum = (this.gbContent.Height - 40) / this.childBtnSize.Height;
-            if ((decimal)iRownum > Convert.ToDecimal(Convert.ToDecimal(this.gbContent.Height - 40) / Convert.ToDecimal(this.childBtnSize.Height))) iRownum--;
+            if (iRownum > (decimal)(this.gbContent.Height - 40) / this.childBtnSize.Height) iRownum--;
             if (iRownum == 0) iRownum = 1;
             return iRownum;
         }
@@ -246,7 +237,7 @@ namespace ControlLib
         private int GetRowsXP()
         {
             int iRownum = (this.gbContent.Height - 10) / this.childBtnSize.Height;
-            if ((decimal)iRownum > Convert.ToDecimal(Convert.ToDecimal(this.gbContent.Height - 10) / Convert.ToDecimal(this.childBtnSize.Height))) iRownum--;
+            if (iRownum > (decimal)(this.gbContent.Height - 10) / this.childBtnSize.Height) iRownum--;
             if (iRownum == 0) iRownum = 1;
             return iRownum;
         }
@@ -311,9 +302,6 @@ namespace ControlLib
                 int iShowmax = iRowmax;
 
                 if (iShowmax == 0) return;
-
-                //最大页数
-                int numPage = Convert.ToInt32(Math.Ceiling((double)objRow.Rows.Count / iShowmax));
 
                 int iMax = 0;
                 // Going back: round the position up to a whole page, step back one page to get the
@@ -488,9 +476,6 @@ namespace ControlLib
 
                     if (iCounts == 0) return;
 
-                    //最大页数
-                    int numPage = Convert.ToInt32(Math.Ceiling((double)objRow.Rows.Count / iCounts));
-
                     int iMax = 0;
 
                     // Same backward arithmetic as FillSmallTypeItem, with a page size of col*row
@@ -627,9 +612,6 @@ namespace ControlLib
                 int iCounts = row * col;
 
                 if (iCounts == 0) return;
-
-                //最大页数
-                int numPage = Convert.ToInt32(Math.Ceiling((double)objRow.Rows.Count / iCounts));
 
                 int iMax = 0;
                 if (iTag == 0)

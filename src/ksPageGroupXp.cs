@@ -137,11 +137,7 @@ namespace ControlLib
                 Control btn = this.gbContent.Controls[i];
                 if (btn is KsGoodsButtonXP)
                 {
-                    if (btn is KsGoodsButtonXP)
-                    {
-                        KsGoodsButtonXP btn1 = btn as KsGoodsButtonXP;
-                        btn1.Visible = false;
-                    }
+                    btn.Visible = false;
                 }
             }
             GC.Collect();
@@ -262,8 +258,6 @@ namespace ControlLib
                 int iPageSize = iRow * iColumn;
                 if (iPageSize == 0)
                     return;
-                // TotalPage is the number of pages, rounded up: 17 rows at 8 per page give 3.
-                int TotalPage = Convert.ToInt32(Math.Ceiling((dataGoods.Rows.Count / (iPageSize + 0.0))));
                 //查询下一页是不是下面已经没有值了
                 int iNextRec = 0;
                 if (this.iTag == 0)
@@ -371,7 +365,7 @@ namespace ControlLib
                     iCurrentPage++;
                 }
             }
-            catch (Exception err)
+            catch
             {
 
             }
@@ -408,7 +402,7 @@ namespace ControlLib
                 }
 
             }
-            catch (Exception err) { }
+            catch { }
             return btn;
         }
 
@@ -428,7 +422,7 @@ namespace ControlLib
             Image oldImage = btn.picGoods.BackgroundImage;
             try
             {
-                string DefaultPic = Application.StartupPath + "" + filename.Replace('\\', Path.DirectorySeparatorChar);
+                string DefaultPic = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
                 if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
                 {
                     btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);
@@ -462,7 +456,7 @@ namespace ControlLib
             btn.Size = this.childBtnSize;
             btn.Left = iPosX;
             btn.Top = iPosY;
-            string DefaultPic = Application.StartupPath + "" + filename.Replace('\\', Path.DirectorySeparatorChar);
+            string DefaultPic = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
             if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
             {
                 btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);

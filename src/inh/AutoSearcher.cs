@@ -53,11 +53,11 @@ namespace ControlLib.inh
         {
             add
             {
-                _OnTextChangedBefore = (EventHandler)Delegate.Combine(_OnTextChangedBefore, value);
+                _OnTextChangedBefore += value;
             }
             remove
             {
-                _OnTextChangedBefore = (EventHandler)Delegate.Remove(_OnTextChangedBefore, value);
+                _OnTextChangedBefore -= value;
             }
         }
 
@@ -289,8 +289,7 @@ namespace ControlLib.inh
                     {
                         if (this.InvokeRequired)
                         {
-                            Action ac = new Action(listv.Items.Clear);
-                            FListVAuto.Invoke(ac);
+                            FListVAuto.Invoke(new Action(listv.Items.Clear));
                         }
                         else
                         {
@@ -370,7 +369,6 @@ namespace ControlLib.inh
             Form frm = null;
             int n_top, n_left;
             int MinWidth;
-            string t_Text = (OwnerCtrl as TextBox).Text.Trim();
             bool bOK = false;
             if (FSearcherPropertyCollector.SQL == string.Empty)
             {
@@ -409,7 +407,7 @@ namespace ControlLib.inh
                     {
                         frm.FormClosing += new FormClosingEventHandler(ParentFormClose);
                         FrmAutoShowForm.TopLevel = false;
-                        FrmAutoShowForm.Parent = frm as Control;
+                        FrmAutoShowForm.Parent = frm;
                         for (int i = 0; i < 20; i++) FrmAutoShowForm.BringToFront();
                         FbSetOldEvent = true;
                     }
@@ -646,7 +644,7 @@ namespace ControlLib.inh
                 {
                     bool bConvertToChineseSpell = FSearcherPropertyCollector.ConvertToChineseSpell;
                     FSearcherPropertyCollector.ConvertToChineseSpell = false;
-                    string strSQL = FSearcherPropertyCollector.SQL.Replace("top 50", "top 500"); ;
+                    string strSQL = FSearcherPropertyCollector.SQL.Replace("top 50", "top 500");
                     strSQL = System.Text.RegularExpressions.Regex.Replace(strSQL, "#[^##]+#", " 1=1 ");
                     string sTextSafe = sText.Replace("'", "''");
                     if (!String.IsNullOrEmpty(strSQL))

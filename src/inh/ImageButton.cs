@@ -267,7 +267,7 @@ namespace ControlLib.inh
                     }
 
                     //显示当前灰色按钮
-                    this.Image = (System.Drawing.Image)this.m_grayDisable;
+                    this.Image = this.m_grayDisable;
                 }
             }
         }

@@ -154,7 +154,7 @@ namespace ControlLib.inh
             bool BoolValue = false;
             for (int i = 0; i < CString.Length; i++)
             {
-                if (Convert.ToInt32(Convert.ToChar(CString.Substring(i, 1))) < 128)
+                if (CString[i] < 128)
                 {
                     BoolValue = false;
                 }
