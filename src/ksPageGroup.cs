@@ -287,9 +287,9 @@ namespace ControlLib
         {
             if (DataSource == null) return;
 
-            DataTable objRow = DataSource;
+            DataTable dt = DataSource;
 
-            if (objRow.Rows.Count == 0)
+            if (dt.Rows.Count == 0)
             {
                 ClearItem();
             }
@@ -331,11 +331,11 @@ namespace ControlLib
 
                     // Going forward past the last row returns without changing anything, so the
                     // last page stays on screen.
-                    if (iMax - iShowmax >= objRow.Rows.Count) return;
+                    if (iMax - iShowmax >= dt.Rows.Count) return;
 
-                    if (iMax > objRow.Rows.Count)
+                    if (iMax > dt.Rows.Count)
                     {
-                        iMax = objRow.Rows.Count;
+                        iMax = dt.Rows.Count;
                     }
                 }
 
@@ -348,12 +348,12 @@ namespace ControlLib
 
                 for (int i = iCurrentID; i < iMax; i++)
                 {
-                    if (i > objRow.Rows.Count)
+                    if (i > dt.Rows.Count)
                     {
                     }
                     else
                     {
-                        DataRow row = objRow.Rows[i];
+                        DataRow row = dt.Rows[i];
 
                         string s = row[NameField].ToString();
 
@@ -458,9 +458,9 @@ namespace ControlLib
             {
                 if (DataSource == null) return;
 
-                DataTable objRow = DataSource;
+                DataTable dt = DataSource;
 
-                if (objRow.Rows.Count == 0)
+                if (dt.Rows.Count == 0)
                 {
                     ClearGoods();
                 }
@@ -498,11 +498,11 @@ namespace ControlLib
                         //当前显示最后ID
                         iMax = iCurrentID + iCounts;
 
-                        if (iMax - iCounts >= objRow.Rows.Count) return;
+                        if (iMax - iCounts >= dt.Rows.Count) return;
 
-                        if (iMax > objRow.Rows.Count)
+                        if (iMax > dt.Rows.Count)
                         {
-                            iMax = objRow.Rows.Count;
+                            iMax = dt.Rows.Count;
                         }
                     }
 
@@ -519,13 +519,13 @@ namespace ControlLib
 
                     for (int j = iCurrentID; j < iMax; j++)
                     {
-                        if (j > objRow.Rows.Count)
+                        if (j > dt.Rows.Count)
                         {
 
                         }
                         else
                         {
-                            DataRow dr = objRow.Rows[j];
+                            DataRow dr = dt.Rows[j];
 
                             string name = dr[NameField].ToString();
 
@@ -592,9 +592,9 @@ namespace ControlLib
         {
             if (DataSource == null) return;
 
-            DataTable objRow = DataSource;
+            DataTable dt = DataSource;
 
-            if (objRow.Rows.Count == 0)
+            if (dt.Rows.Count == 0)
             {
                 ClearItem();
             }
@@ -633,11 +633,11 @@ namespace ControlLib
                     //当前显示最后ID
                     iMax = iCurrentID + iCounts;
 
-                    if (iMax - iCounts >= objRow.Rows.Count) return;
+                    if (iMax - iCounts >= dt.Rows.Count) return;
 
-                    if (iMax > objRow.Rows.Count)
+                    if (iMax > dt.Rows.Count)
                     {
-                        iMax = objRow.Rows.Count;
+                        iMax = dt.Rows.Count;
                     }
                 }
 
@@ -647,13 +647,13 @@ namespace ControlLib
 
                 for (int j = iCurrentID; j < iMax; j++)
                 {
-                    if (j > objRow.Rows.Count)
+                    if (j > dt.Rows.Count)
                     {
 
                     }
                     else
                     {
-                        DataRow dr = objRow.Rows[j];
+                        DataRow dr = dt.Rows[j];
 
                         string s = dr[NameField].ToString();
 

@@ -183,7 +183,7 @@ namespace ControlLib
                 int iRow = 2;
                 int iPosX = 5;
                 int iPosY = 5;
-                int ayc = 1;
+                int iBtnCount = 1;
                 int iRowCur = 0;
                 int iPageSize = iRow * iColumn;
                 ClearGoodsXp();
@@ -198,9 +198,9 @@ namespace ControlLib
                     bt =
                         AddGoodsItemEx(i, number, name, filename, i, iPosX, iPosY, filename);
                     // After every fourth button the layout wraps to a new row below the last
-                    // button. For example, ayc 4 and 8 start new rows. Otherwise the next button
+                    // button. For example, iBtnCount 4 and 8 start new rows. Otherwise the next button
                     // is placed to the right.
-                    if (Math.IEEERemainder(ayc, iColumn) == 0)
+                    if (Math.IEEERemainder(iBtnCount, iColumn) == 0)
                     {
                         iPosY = bt.Top + bt.Height + 5;
                         iPosX = 5;
@@ -210,7 +210,7 @@ namespace ControlLib
                     {
                         iPosX = bt.Left + bt.Width + 5;
                     }
-                    ayc++;
+                    iBtnCount++;
                 }
 
 
@@ -253,7 +253,7 @@ namespace ControlLib
                 }
                 int iColumn = 4;
                 int iRow = 2;
-                int ayc = 1;
+                int iBtnCount = 1;
                 int iRowCur = 0;
                 int iPageSize = iRow * iColumn;
                 if (iPageSize == 0)
@@ -326,30 +326,30 @@ namespace ControlLib
                         // format must stay the same.
                         string price = ConvertDBNullToDecimal(row["lsj"]).ToString("#0.00") + "/" +
                                        ConvertDBNullToString(row["UnitName"]);
-                        string fileName = ConvertDBNullToString(row["FProImage"]);
+                        string rowFilename = ConvertDBNullToString(row["FProImage"]);
                         string filename = "";
                         // FProImage takes priority. FGoodsImg, under LocaleImg, is only used when
                         // FProImage is empty. Only the file name is kept, so any directory stored
                         // in the row is dropped.
-                        if (!string.IsNullOrEmpty(fileName))
+                        if (!string.IsNullOrEmpty(rowFilename))
                         {
-                            filename = ProImage +Path.GetFileName(fileName.Replace('\\', Path.DirectorySeparatorChar));
+                            filename = ProImage +Path.GetFileName(rowFilename.Replace('\\', Path.DirectorySeparatorChar));
                         }
                         else
                         {
-                            fileName = ConvertDBNullToString(row["FGoodsImg"]);
-                            if (!string.IsNullOrEmpty(fileName))
+                            rowFilename = ConvertDBNullToString(row["FGoodsImg"]);
+                            if (!string.IsNullOrEmpty(rowFilename))
                             {
-                                filename = @"\LocaleImg\" + Path.GetFileName(fileName.Replace('\\', Path.DirectorySeparatorChar));
+                                filename = @"\LocaleImg\" + Path.GetFileName(rowFilename.Replace('\\', Path.DirectorySeparatorChar));
                             }
                         }
                         AddGoodsItemXP(cur, row["FNumber"].ToString(), row[NameField].ToString(), price, row[KeyField],filename);
                         //按钮换行
-                        if (Math.IEEERemainder(ayc, iColumn) == 0)
+                        if (Math.IEEERemainder(iBtnCount, iColumn) == 0)
                         {
                             iRowCur++;
                         }
-                        ayc++;
+                        iBtnCount++;
                         iCurrentID = i + 1;
                         cur++;
                     }
@@ -422,10 +422,10 @@ namespace ControlLib
             Image oldImage = btn.picGoods.BackgroundImage;
             try
             {
-                string DefaultPic = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
-                if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
+                string imgPath = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
+                if (!string.IsNullOrEmpty(filename) && File.Exists(imgPath))
                 {
-                    btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);
+                    btn.picGoods.BackgroundImage = Image.FromFile(imgPath);
                 }
                 else
                 {
@@ -456,10 +456,10 @@ namespace ControlLib
             btn.Size = this.childBtnSize;
             btn.Left = iPosX;
             btn.Top = iPosY;
-            string DefaultPic = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
-            if (!string.IsNullOrEmpty(filename) && File.Exists(DefaultPic))
+            string imgPath = Application.StartupPath + filename.Replace('\\', Path.DirectorySeparatorChar);
+            if (!string.IsNullOrEmpty(filename) && File.Exists(imgPath))
             {
-                btn.picGoods.BackgroundImage = Image.FromFile(DefaultPic);
+                btn.picGoods.BackgroundImage = Image.FromFile(imgPath);
             }
             // Every child label and the picture forward clicks to BtnClicked. That method walks to
             // the parent button to read the row key stored in Tag.

@@ -30,8 +30,8 @@ namespace ControlLib.com
 
             pic.Width = 50;
             pic.Height = 50;
-            pic.MouseEnter += new EventHandler(ImageButton_MouseEnter);
-            pic.MouseLeave += new EventHandler(ImageButton_MouseLeave);
+            pic.MouseEnter += new EventHandler(pic_MouseEnter);
+            pic.MouseLeave += new EventHandler(pic_MouseLeave);
             pic.Top = 0;
             pic.BackColor = Color.Transparent;
             // Centres the picture horizontally; e.g. w=80 gives Left 15.
@@ -81,12 +81,12 @@ namespace ControlLib.com
             pic.Left = (this.Width - pic.Width) / 2;
         }
 
-        private void ImageButton_MouseEnter(object sender, EventArgs e)
+        private void pic_MouseEnter(object sender, EventArgs e)
         {
             ChangeState(m_strOver, ref m_imgOver);
         }
 
-        private void ImageButton_MouseLeave(object sender, EventArgs e)
+        private void pic_MouseLeave(object sender, EventArgs e)
         {
             ChangeState(m_strUp, ref m_imgUp);
         }

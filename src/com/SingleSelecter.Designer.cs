@@ -87,10 +87,10 @@ namespace ControlLib.com
         public void SetInfo(int MessageId, string strInfo)
         {
             m_MessageId = MessageId;
-            string[] sAz = strInfo.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
-            if (sAz.Length > 1)
-                m_DllName = sAz[1].Trim() == "无" ? "" : sAz[1].Trim();
-            strInfo = sAz[0].Trim();
+            string[] sParts = strInfo.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
+            if (sParts.Length > 1)
+                m_DllName = sParts[1].Trim() == "无" ? "" : sParts[1].Trim();
+            strInfo = sParts[0].Trim();
             int index = strInfo.IndexOf("■");
             if (index == 0)
             {

@@ -278,7 +278,7 @@ namespace ControlLib.inh
                 try
                 {
                     int row = 0, i;
-                    ListViewItem i1;
+                    ListViewItem lvi;
 
                     if (FSearcherPropertyCollector.ConvertToChineseSpell)
                         stText = MakeSpellCode(stText, 1000);
@@ -298,19 +298,19 @@ namespace ControlLib.inh
 
                         while (dataReader.Read() && row < FSearcherPropertyCollector.ReturnMaxCount)
                         {
-                            i1 = new ListViewItem();
-                            i1.Text = "";
+                            lvi = new ListViewItem();
+                            lvi.Text = "";
                             for (i = 0; i < m_FieldList.Count; i++)
                             {
-                                i1.SubItems.Add(dataReader[m_FieldList[i]].ToString());
+                                lvi.SubItems.Add(dataReader[m_FieldList[i]].ToString());
                             }
                             if (this.InvokeRequired)
                             {
-                                FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionName(FrmAutoShowForm.AddListVItem), new object[] { i1 });
+                                FrmAutoShowForm.Invoke(new FrmAutoSearch.FunctionName(FrmAutoShowForm.AddListVItem), new object[] { lvi });
                             }
                             else
                             {
-                                listv.Items.Add(i1);
+                                listv.Items.Add(lvi);
                             }
                             row++;
                         }
@@ -651,12 +651,12 @@ namespace ControlLib.inh
                     {
                         if (strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase)!=-1)
                         {
-                            int m_orderIndex = strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase);
-                            string m_orderby = string.Empty;
-                            if (m_orderIndex != -1)
+                            int orderIndex = strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase);
+                            string orderBy = string.Empty;
+                            if (orderIndex != -1)
                             {
-                                m_orderby = strSQL.Substring(m_orderIndex, strSQL.Length - m_orderIndex);
-                                strSQL = "select * from (" + strSQL.Substring(0, m_orderIndex - 1) + ") as t where " + FSearcherPropertyCollector.QueryField + "='" + sTextSafe + "' " + m_orderby;
+                                orderBy = strSQL.Substring(orderIndex, strSQL.Length - orderIndex);
+                                strSQL = "select * from (" + strSQL.Substring(0, orderIndex - 1) + ") as t where " + FSearcherPropertyCollector.QueryField + "='" + sTextSafe + "' " + orderBy;
                             }
                         }
                         else
@@ -693,12 +693,12 @@ namespace ControlLib.inh
                         {
                            if (strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                int m_orderIndex = strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase);
-                                string m_orderby = string.Empty;
-                                if (m_orderIndex != -1)
+                                int orderIndex = strSQL.IndexOf("order by", StringComparison.OrdinalIgnoreCase);
+                                string orderBy = string.Empty;
+                                if (orderIndex != -1)
                                 {
-                                    m_orderby = strSQL.Substring(m_orderIndex, strSQL.Length - m_orderIndex);
-                                    strSQL = "select * from (" + strSQL.Substring(0, m_orderIndex - 1) + ") as t where " + FSearcherPropertyCollector.KeyField + "='" + sValueSafe + "' " + m_orderby;
+                                    orderBy = strSQL.Substring(orderIndex, strSQL.Length - orderIndex);
+                                    strSQL = "select * from (" + strSQL.Substring(0, orderIndex - 1) + ") as t where " + FSearcherPropertyCollector.KeyField + "='" + sValueSafe + "' " + orderBy;
                                 }
                             }
                             else
