@@ -190,7 +190,7 @@ namespace ControlLib
 
                 KsGoodsButtonXP bt = null;
 
-                for (int i = iStart; i < 8; i++)
+                for (int i = iStart; i < iPageSize; i++)
                 {
                     string filename = "";
                     string number = "";

@@ -524,9 +524,9 @@ namespace ControlLib.inh
         /// <param name="e"></param>
         private void OnProKeyUp(object sender, KeyEventArgs e)
         {
-            switch (e.KeyValue)
+            switch (e.KeyCode)
             {
-                case 13:
+                case Keys.Enter:
                     {
                         try
                         {
@@ -549,7 +549,7 @@ namespace ControlLib.inh
                         }
                         break;
                     }
-                case 27:
+                case Keys.Escape:
                     {
                         FrmAutoShowForm.Hide();
                         break;
@@ -599,13 +599,13 @@ namespace ControlLib.inh
         /// <param name="e"></param>
         private void onSelfKeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Enter)
             {
                 if (this.Text.Trim() == "")
                     OnTextChanged(null);
                 if (FrmAutoShowForm.Visible) FListVAuto.Focus();
             }
-            if (e.KeyValue == 27)
+            if (e.KeyCode == Keys.Escape)
             {
                 if (FrmAutoShowForm.Visible) FrmAutoShowForm.Visible = false;
             }
